@@ -13,9 +13,6 @@ using System.Windows.Navigation;
 using Microsoft.Phone.Controls;
 using Microsoft.Phone.Shell;
 using System.Linq;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
-using System.Windows.Resources;
 namespace password_wp
 {
     public partial class App : Application

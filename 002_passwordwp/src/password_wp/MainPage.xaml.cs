@@ -10,7 +10,6 @@ using System.Windows.Navigation;
 using Microsoft.Phone.Controls;
 using Microsoft.Phone.Shell;
 using password_cal_mobile;
-using Microsoft.Phone.Tasks;
 using System.Windows.Media.Imaging;
 using System.Windows.Media;
 using System.Text.RegularExpressions;

@@ -1,15 +1,11 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
 using System.Windows.Input;
-using System.Windows.Media.Animation;
 using Microsoft.Phone.Controls;
 using System.IO.IsolatedStorage;
 using System.Text;
-using System.Windows.Resources;
 using Microsoft.Phone.Shell;
-using System.Windows.Threading;
 
 namespace password_wp
 {
