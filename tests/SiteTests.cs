@@ -87,15 +87,16 @@ namespace password_wp.Tests
         [Fact]
         public void Edit_replaces_the_site_and_refuses_a_listed_name()
         {
-            string[] show = Phone(SetPin + Data + "pick pivot_main 0\ntap url_list 0 HubTile\ntap CancelButton\ntype url_name 百度\n"
-                + "type url_id other\ntap chang_OKButton\nshow\ntap url_list 0 HubTile\ntap CancelButton\ntype url_name gmail\ntap chang_OKButton\nshow\n"
-                + "type url_name 必应\ntap chang_OKButton\nshow\ntap url_list 0 HubTile\nshow\n");
+            string[] show = Phone(SetPin + Data + "pick pivot_main 0\ntap url_list 0 HubTile\ntap CancelButton\ntype url_name 百度\ntype url_id other\n"
+                + "pick pw_length_list 4\ntype pw_length_custom 12\ntap chang_OKButton\nshow\ntap url_list 0 HubTile\ntap CancelButton\ntype url_name gmail\n"
+                + "tap chang_OKButton\nshow\ntype url_name 必应\ntap chang_OKButton\nshow\ntap url_list 0 HubTile\nshow\n");
             Assert.Contains("[0] 百度\n    [1] gmail\n", show[1]);
             Assert.Contains("[保存不成功] 已经存在此网站！", show[1]);
             Assert.Contains("url_name: \"gmail\"\n", show[2]);
-            Assert.Contains("chang_OKButton: 确定", show[2]);
+            Assert.Contains("pw_length_custom: \"12\"", show[2]);
             Assert.Contains("[0] 必应\n    [1] gmail\n", show[3]);
             Assert.Contains("url_id: \"other\" (read-only)", show[4]);
+            Assert.Contains("password: \"" + Cal("myself", "必应", "secret", "12") + "\" (read-only)", show[4]);
             show = Phone(Unlock + "show\n");
             Assert.Contains("[0] 必应\n    [1] gmail\n", show[1]);
         }

@@ -125,6 +125,8 @@ namespace password_wp
             }
             else
             {
+                // Index 4 is the custom entry, so chang_OKButton_Click reads the custom box.
+                this.pw_length_list.SelectedIndex = 4;
                 this.pw_length_list.Visibility = Visibility.Collapsed;
                 this.pw_length_custom.Visibility = Visibility.Visible;
                 this.pw_length_custom.Text = p_l_in;
