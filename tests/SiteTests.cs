@@ -75,13 +75,15 @@ namespace password_wp.Tests
         public void Viewer_shows_computed_or_typed_password()
         {
             string[] show = Phone(SetPin + Data + "tap url_creat\ntype url_name bing\ntap pl_sign\ntype password mypw\ntap chang_OKButton\n"
-                + "tap url_list 2 HubTile\nshow\ntap OKButton\ntap url_list 0 HubTile\nshow\ntap OKButton\nshow\n");
+                + "tap url_list 2 HubTile\nshow\ntap OKButton\ntap url_list 0 HubTile\nshow\nback\nshow\n");
             Assert.Contains("url_name: \"gmail\" (read-only)", show[1]);
             Assert.Contains("url_id: \"myself\" (read-only)", show[1]);
             Assert.Contains("password: \"" + Cal("myself", "gmail", "secret", "0").Split('&')[0] + "\" (read-only)", show[1]);
             Assert.Contains("url_name: \"bing\" (read-only)", show[2]);
             Assert.Contains("password: \"MYPW\" (read-only)", show[2]);
+            Assert.DoesNotContain("url_name: \"gmail\"", show[2]);
             Assert.DoesNotContain("popup:", show[3]);
+            Assert.Contains("page:", show[3]);
         }
 
         [Fact]

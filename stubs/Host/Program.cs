@@ -18,9 +18,11 @@ namespace PhoneHost
     public static class Program
     {
         static PhoneApplicationFrame frame;
+        static bool closed;
 
         public static int Main(string[] args)
         {
+            closed = false;
             Control.focused = null;
             Popup.open.Clear();
             ShellTile.tiles.Clear();
@@ -36,12 +38,11 @@ namespace PhoneHost
                 frame.Navigate(new Uri("/" + start, UriKind.Relative));
             });
             string line;
-            while (ok && (line = Console.ReadLine()) != null)
+            while (ok && !closed && (line = Console.ReadLine()) != null)
             {
                 string[] w = line.Trim().Split(' ');
                 if (w[0] == "") continue;
                 Console.WriteLine("> " + line.Trim());
-                if (w[0] == "back" && Back()) return 0;
                 ok = Run(() => Command(w));
             }
             return ok ? 0 : 1;
@@ -67,22 +68,6 @@ namespace PhoneHost
                 Console.WriteLine("unhandled exception, the app ends: " + e);
                 return false;
             }
-        }
-
-        static bool Back()
-        {
-            bool closed = false;
-            Run(() =>
-            {
-                var e = new CancelEventArgs();
-                Page.RaiseBackKeyPress(e);
-                if (e.Cancel) return;
-                PhoneApplicationService.Current.RaiseClosing();
-                StandardTileData tile = ShellTile.tiles[0].Data;
-                Console.WriteLine("tile: " + tile?.Title + " | back: " + tile?.BackTitle + " | back image: " + tile?.BackBackgroundImage);
-                closed = true;
-            });
-            return closed;
         }
 
         class NoElement : Exception { public NoElement(string name) : base("no element " + name) { } }
@@ -126,6 +111,15 @@ namespace PhoneHost
                     break;
                 case "pick":
                     ((Selector)Find(w[1])).SelectedIndex = int.Parse(w[2]);
+                    break;
+                case "back":
+                    var back = new CancelEventArgs();
+                    Page.RaiseBackKeyPress(back);
+                    if (back.Cancel) break;
+                    PhoneApplicationService.Current.RaiseClosing();
+                    StandardTileData tile = ShellTile.tiles[0].Data;
+                    Console.WriteLine("tile: " + tile?.Title + " | back: " + tile?.BackTitle + " | back image: " + tile?.BackBackgroundImage);
+                    closed = true;
                     break;
                 case "sleep":
                     PhoneApplicationService.Current.RaiseDeactivated();

@@ -228,8 +228,7 @@ namespace System.Windows.Media.Imaging
     public class BitmapSource : ImageSource { }
     public class BitmapImage : BitmapSource
     {
-        public BitmapImage(Uri uriSource) { UriSource = uriSource; }
-        public Uri UriSource { get; }
+        public BitmapImage(Uri uriSource) { }
         public BitmapCreateOptions CreateOptions { get; set; }
     }
     public class WriteableBitmap : BitmapSource

@@ -15,10 +15,9 @@ namespace System.Windows.Navigation
 {
     public delegate void NavigatedEventHandler(object sender, NavigationEventArgs e);
     public delegate void NavigationFailedEventHandler(object sender, NavigationFailedEventArgs e);
-    public class NavigationEventArgs : EventArgs { public Uri Uri { get; internal set; } public object Content { get; internal set; } }
+    public class NavigationEventArgs : EventArgs { }
     public class NavigationFailedEventArgs : EventArgs
     {
-        public Uri Uri { get; internal set; }
         public Exception Exception { get; internal set; }
         public bool Handled { get; set; }
     }
@@ -51,7 +50,7 @@ namespace Microsoft.Phone.Controls
                 .FirstOrDefault(t => t.Name == name && typeof(PhoneApplicationPage).IsAssignableFrom(t));
             if (type == null)
             {
-                var failed = new NavigationFailedEventArgs { Uri = source, Exception = new InvalidOperationException("No page for " + source) };
+                var failed = new NavigationFailedEventArgs { Exception = new InvalidOperationException("No page for " + source) };
                 NavigationFailed?.Invoke(this, failed);
                 if (!failed.Handled) throw failed.Exception;
                 return false;
@@ -61,7 +60,7 @@ namespace Microsoft.Phone.Controls
             current = source;
             page.frame = this;
             Content = page;
-            Navigated?.Invoke(this, new NavigationEventArgs { Uri = source, Content = page });
+            Navigated?.Invoke(this, new NavigationEventArgs());
             page.RaiseLoaded();
             return true;
         }

@@ -25,7 +25,6 @@ namespace System.Windows
         internal object contextMenu;
         public string Name { get; set; }
         public DependencyObject Parent { get; internal set; }
-        public object DataContext { get; set; }
         public Visibility Visibility { get; set; }
         public double Width { get; set; }
         public double Height { get; set; }
@@ -89,12 +88,7 @@ namespace System.Windows
     {
         internal System.Xml.Linq.XElement xml;
         internal object root;
-        internal FrameworkElement Build(object item)
-        {
-            var e = (FrameworkElement)XamlLoader.Create(xml, root, new Dictionary<string, object>(), item);
-            e.DataContext = item;
-            return e;
-        }
+        internal FrameworkElement Build(object item) { return (FrameworkElement)XamlLoader.Create(xml, root, new Dictionary<string, object>(), item); }
     }
 
     public class ApplicationUnhandledExceptionEventArgs : EventArgs
