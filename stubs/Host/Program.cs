@@ -168,7 +168,7 @@ namespace PhoneHost
         static void Show(FrameworkElement root, string title)
         {
             Console.WriteLine(title + ":");
-            foreach (FrameworkElement e in Visible(root))
+            foreach (FrameworkElement e in root.Tree().Where(e => e.OnScreen))
             {
                 var s = new StringBuilder();
                 if (e.Name != null) s.Append("  " + e.Name + ":");
@@ -186,15 +186,6 @@ namespace PhoneHost
                             ? string.Join(" ", list.Containers[i].Tree().Select(k => (k as TextBlock)?.Text ?? (k as HubTile)?.Title).Where(k => k != null).Distinct())
                             : list.ItemList[i]));
             }
-        }
-        static IEnumerable<FrameworkElement> Visible(FrameworkElement e)
-        {
-            if (e.Visibility != Visibility.Visible) yield break;
-            yield return e;
-            var kids = e is Pivot pivot ? pivot.Containers.Skip(pivot.SelectedIndex).Take(1) : e.Kids();
-            if (e is ItemsControl && !(e is Pivot) && !(e is ListBox)) kids = Enumerable.Empty<FrameworkElement>();
-            foreach (FrameworkElement k in kids)
-                foreach (FrameworkElement v in Visible(k)) yield return v;
         }
     }
 }
