@@ -19,10 +19,10 @@ namespace password_wp.Tests
         [Fact]
         public void Set_pin_twice_opens_the_settings_page()
         {
-            string[] show = Phone("tap check_ok\nshow\ntype pin_box_gui 123456789\nshow\ntap check_ok\ntype pin_box_gui 1111\ntap check_ok\nshow\n"
+            string[] show = Phone("tap check_ok\nshow\ntype pin_box_gui 123456789⌫0\nshow\ntap check_ok\ntype pin_box_gui 1111\ntap check_ok\nshow\n"
                 + SetPin + "show\n");
             Assert.Contains("check_name: 请设置软件的解锁码:", show[1]);
-            Assert.Contains("pin_box_gui: \"12345678\"", show[2]);
+            Assert.Contains("pin_box_gui: \"12345670\"", show[2]);
             Assert.Contains("[提示] 设置失败", show[2]);
             Assert.Contains("pin_box_gui: \"\"", show[3]);
             Assert.Contains("[提示] 设置成功", show[3]);

@@ -75,7 +75,8 @@ namespace password_wp.Tests
         public void Viewer_shows_computed_or_typed_password()
         {
             string[] show = Phone(SetPin + Data + "tap url_creat\ntype url_name bing\ntap pl_sign\ntype password mypw\ntap chang_OKButton\n"
-                + "tap url_list 2 HubTile\nshow\ntap OKButton\ntap url_list 0 HubTile\nshow\nback\nshow\n");
+                + "tap url_list 2 HubTile\nshow\ntap OKButton\ntap url_list 0 HubTile\nshow\nback\nshow\n"
+                + "tap url_list 0 HubTile\ntap CancelButton\ntype url_name gmail\ntap chang_OKButton\nshow\ntype url_name bing\ntap chang_OKButton\ntap url_list 0 HubTile\nshow\n");
             Assert.Contains("url_name: \"gmail\" (read-only)", show[1]);
             Assert.Contains("url_id: \"myself\" (read-only)", show[1]);
             Assert.Contains("password: \"" + Cal("myself", "gmail", "secret", "0").Split('&')[0] + "\" (read-only)", show[1]);
@@ -84,6 +85,8 @@ namespace password_wp.Tests
             Assert.DoesNotContain("url_name: \"gmail\"", show[2]);
             Assert.DoesNotContain("popup:", show[3]);
             Assert.Contains("page:", show[3]);
+            Assert.Contains("password: \"MYPW\"\n  pw_lenth_sign_gui:\n  pl_sign: 手动输入密码 [x]", show[4]);
+            Assert.Contains("password: \"MYPW\" (read-only)", show[5]);
         }
 
         [Fact]

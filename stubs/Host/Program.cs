@@ -146,7 +146,7 @@ namespace PhoneHost
             e.RaiseTap();
         }
 
-        // Keys the text in one character at a time; KeyDown may refuse a character.
+        // Keys the text in one character at a time, ⌫ as the Back key; KeyDown may refuse a key.
         static void Type(FrameworkElement e, string text)
         {
             var c = e as Control;
@@ -157,10 +157,12 @@ namespace PhoneHost
             if (box != null) box.Text = ""; else password.Password = "";
             foreach (char ch in text)
             {
-                var key = new System.Windows.Input.KeyEventArgs();
+                var key = new System.Windows.Input.KeyEventArgs { Key = ch == '⌫' ? System.Windows.Input.Key.Back : System.Windows.Input.Key.None };
                 c.Bubble("KeyDown", key);
                 if (key.Handled) continue;
-                if (box != null) box.Text += ch; else password.Password += ch;
+                string text_now = box != null ? box.Text : password.Password;
+                text_now = key.Key == System.Windows.Input.Key.Back ? text_now.Substring(0, Math.Max(0, text_now.Length - 1)) : text_now + ch;
+                if (box != null) box.Text = text_now; else password.Password = text_now;
             }
         }
 

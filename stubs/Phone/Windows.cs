@@ -134,7 +134,8 @@ namespace System.Windows.Input
     public delegate void KeyEventHandler(object sender, KeyEventArgs e);
     public delegate void TextCompositionEventHandler(object sender, TextCompositionEventArgs e);
     public class MouseButtonEventArgs : RoutedEventArgs { }
-    public class KeyEventArgs : RoutedEventArgs { public bool Handled { get; set; } }
+    public enum Key { None, Back }
+    public class KeyEventArgs : RoutedEventArgs { public bool Handled { get; set; } public Key Key { get; internal set; } }
     public class TextCompositionEventArgs : RoutedEventArgs { }
     public class GestureEventArgs : RoutedEventArgs { }
 }

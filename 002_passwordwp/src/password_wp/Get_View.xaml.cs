@@ -54,9 +54,10 @@ namespace password_wp
             string[] arr_all = read_All.Split('&');
             url_name.Text = arr_all[0];
             p_l_in = arr_all[1];
-            // An empty length code means the default of 8, and "6s" is the stored code for the
-            // digits-only label, so both cases end up matching an entry of length_list.
-            if (p_l_in == "")
+            // An empty length code with no password (a new entry) means the default of 8, and "6s"
+            // is the stored code for the digits-only label, so both cases end up matching an entry
+            // of length_list. With a password, the empty code marks one typed by hand and stays.
+            if (p_l_in == "" && arr_all[3] == "")
             {
                 p_l_in = "8";
             }
@@ -103,7 +104,8 @@ namespace password_wp
         /// <summary>
         /// Switches from the look panel to the change panel, unlocks name and account, and shows
         /// the length controls in place of the password box. A listed length is selected in the
-        /// picker; anything else, such as "12", is put in the custom box instead.
+        /// picker; anything else, such as "12", is put in the custom box instead. A password typed
+        /// by hand (empty length code) checks pl_sign, so it is edited by hand again.
         /// </summary>
         private void CancelButton_Click(object sender, RoutedEventArgs e)
         {
@@ -130,6 +132,10 @@ namespace password_wp
                 this.pw_length_list.Visibility = Visibility.Collapsed;
                 this.pw_length_custom.Visibility = Visibility.Visible;
                 this.pw_length_custom.Text = p_l_in;
+            }
+            if (p_l_in == "")
+            {
+                this.pl_sign.IsChecked = true;
             }
 
             url_name.Focus();

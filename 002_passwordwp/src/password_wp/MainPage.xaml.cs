@@ -222,17 +222,17 @@ namespace password_wp
                     {
                         if (item.Contains("user_id="))
                         {
-                            id = item.Trim().ToLower().Split('=')[1];
+                            id = item.Trim().ToLower().Split(new char[] { '=' }, 2)[1];
                             id_gui.Text = id;
                         }
                         else if (item.Contains("user_password="))
                         {
-                            pw_ini = item.Trim().ToLower().Split('=')[1];
+                            pw_ini = item.Trim().ToLower().Split(new char[] { '=' }, 2)[1];
                             pw_gui.Password = pw_ini;
                         }
                         else if (item.Contains("url="))
                         {
-                            String url_name_userid_length_password = item.Trim().ToLower().Split('=')[1];
+                            String url_name_userid_length_password = item.Trim().ToLower().Split(new char[] { '=' }, 2)[1];
                             string[] real_data = url_name_userid_length_password.Split('&');
                             //构造url_list_collect
                             url_list_collect url_each = new url_list_collect();
@@ -350,7 +350,7 @@ namespace password_wp
             input = pin_save + secret(default_name_pass, pin_get);
 
             //判断文件夹是否存在，不存在则创建
-            IsolatedStorageFile isoStro = IsolatedStorageFile.GetUserStoreForApplication();
+            using IsolatedStorageFile isoStro = IsolatedStorageFile.GetUserStoreForApplication();
             if (!isoStro.DirectoryExists("User_data"))
             {
                 isoStro.CreateDirectory("User_data");
@@ -531,7 +531,7 @@ namespace password_wp
             string model = "8";
             if (select_item.length == "" || select_item.length == null)
             {
-                transfer += "8" + "&";
+                transfer += "&";//手动输入的密码没有长度，修改时仍为手动输入
             }
             else
             {

@@ -169,7 +169,7 @@ namespace password_wp
 
         private void pin_box_gui_KeyDown(object sender, KeyEventArgs e)
         {
-            if(pin_box_gui.Text.Length>7)
+            if(pin_box_gui.Text.Length>7 && e.Key != Key.Back)
                 e.Handled = true;
         }
 
@@ -190,7 +190,7 @@ namespace password_wp
             //重置所有数据
             try
             {
-                IsolatedStorageFile pfs = IsolatedStorageFile.GetUserStoreForApplication();
+                using IsolatedStorageFile pfs = IsolatedStorageFile.GetUserStoreForApplication();
                 if (pfs.DirectoryExists("User_data"))
                 {
                     if (pfs.FileExists("User_data\\password_set.ini"))
