@@ -71,7 +71,7 @@ namespace password_cal_mobile {
             byte[] hash_data = new byte[16]; //パスワードの代わりに複合処理するbyteのデータ
             for (int i = 0; i < 16;i++ )
             {
-                hash_data[i] = System.Convert.ToByte((System.Convert.ToInt16(hash_byte_Id[i]) * System.Convert.ToInt16(hash_byte_Name[i]) + System.Convert.ToInt16(hash_byte_Id[i])* System.Convert.ToInt16(hash_byte_PassWord[i]) + System.Convert.ToInt16(hash_byte_Name[i]) * System.Convert.ToInt16(hash_byte_PassWord[i]))%256);
+                hash_data[i] = System.Convert.ToByte((hash_byte_Id[i] * hash_byte_Name[i] + hash_byte_Id[i]* hash_byte_PassWord[i] + hash_byte_Name[i] * hash_byte_PassWord[i])%256);
             }
             byte[] hash_data_round1 = MD5Core.GetHash(hash_data);  //一次バイト配列のデータ
             char_select sel_data = new char_select();
@@ -83,29 +83,29 @@ namespace password_cal_mobile {
                 string select_pwd = "";
                 for (int i = 0; i < 16; i++)
                 {
-                    sel_data.Select = System.Convert.ToInt16(hash_data_round1[i]) % 45;
+                    sel_data.Select = hash_data_round1[i] % 45;
                     First_pwd += sel_data.sel_rule();
                 }
                 for (int j = 0; j < 8; j++)
                 {
-                    sel_data.Select = (System.Convert.ToInt16(hash_data_round1[j*2]) + System.Convert.ToInt16(hash_data_round1[j*2+1])) % 45;
+                    sel_data.Select = (hash_data_round1[j*2] + hash_data_round1[j*2+1]) % 45;
 
                     Second_pwd += sel_data.sel_rule();
                 }
                 for (int l = 0; l < 6; l++)
                 {
-                    sel_data.Select = (System.Convert.ToInt16(hash_data_round1[l * 2]) + System.Convert.ToInt16(hash_data_round1[l * 2 + 1]) + System.Convert.ToInt16(hash_data_round1[12]) + System.Convert.ToInt16(hash_data_round1[13]) + System.Convert.ToInt16(hash_data_round1[14]) + System.Convert.ToInt16(hash_data_round1[15])) % 45;
+                    sel_data.Select = (hash_data_round1[l * 2] + hash_data_round1[l * 2 + 1] + hash_data_round1[12] + hash_data_round1[13] + hash_data_round1[14] + hash_data_round1[15]) % 45;
                     Last_pwd += sel_data.sel_rule();
                 }
                 for (int k = 0; k < 6; k++)
                 {
                     sel_data.Select =
-                    (System.Convert.ToInt16(hash_data_round1[k * 2])
-                        + System.Convert.ToInt16(hash_data_round1[k * 2 + 1])
-                        + System.Convert.ToInt16(hash_data_round1[12])
-                        + System.Convert.ToInt16(hash_data_round1[13])
-                        + System.Convert.ToInt16(hash_data_round1[14])
-                        + System.Convert.ToInt16(hash_data_round1[15])
+                    (hash_data_round1[k * 2]
+                        + hash_data_round1[k * 2 + 1]
+                        + hash_data_round1[12]
+                        + hash_data_round1[13]
+                        + hash_data_round1[14]
+                        + hash_data_round1[15]
                     ) % 9;
                     string rule = sel_data.sel_rule();
 
