@@ -9,7 +9,6 @@
  * split in the wrong place.
  */
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -290,13 +289,12 @@ namespace password_wp
             }
             else
             {
-                int y = pw_length_list.SelectedIndex;
-                length = length_item(y.ToString()).ToLower();
+                length = length_item(pw_length_list.SelectedIndex.ToString()).ToLower();
             }
 
             // Field order matches what the constructor splits.
             string total_write = url_name.Text + "&" + length + "&" + url_id.Text + "&" + password_str;
-            ((IDictionary<String, Object>)PhoneApplicationService.Current.State)["change_back"] = total_write;
+            PhoneApplicationService.Current.State["change_back"] = total_write;
 
             change.Visibility = Visibility.Collapsed;
             look.Visibility = Visibility.Visible;
@@ -310,7 +308,6 @@ namespace password_wp
         /// </summary>
         public String length_item(string index)
         {
-            string[] length_list = { "8", "6", "16", "6位纯数字", "自定义" };
             switch (index)
             {
                 case "0":
@@ -322,7 +319,7 @@ namespace password_wp
                 case "3":
                     return "6s";
                 case "4":
-                    String pw_length = (pw_length_custom.Text.Trim()).ToString();
+                    String pw_length = pw_length_custom.Text.Trim();
                     try
                     {
                         if (Convert.ToInt16(pw_length) > 0)

@@ -36,16 +36,16 @@ namespace password_wp
             String pin = "";//临时存放pin
 
             //加载配置文件并继续初始化
-            String test_locate_2 = "User_data" + "\\" + "password_set.ini";
+            String path = "User_data" + "\\" + "password_set.ini";
             IsolatedStorageFile isoStore = IsolatedStorageFile.GetUserStoreForApplication();//处理文件
             //第一次运行
-            if (!isoStore.FileExists(test_locate_2))
+            if (!isoStore.FileExists(path))
             {
                 //页面变量
                 first_run = true;
                 //文件
                 isoStore.CreateDirectory("User_data");
-                IsolatedStorageFileStream isoStream = new IsolatedStorageFileStream(test_locate_2, System.IO.FileMode.Create, isoStore);
+                IsolatedStorageFileStream isoStream = new IsolatedStorageFileStream(path, System.IO.FileMode.Create, isoStore);
                 isoStream.Close();
             }
             else
@@ -53,36 +53,36 @@ namespace password_wp
                 //得到真实的密码
                 try
                 {
-                    IsolatedStorageFileStream isoStream_2 = isoStore.OpenFile(test_locate_2, System.IO.FileMode.Open, FileAccess.ReadWrite);
+                    IsolatedStorageFileStream isoStream = isoStore.OpenFile(path, System.IO.FileMode.Open, FileAccess.ReadWrite);
                     //预定义变量
-                    String input_2 = "";
-                    String one_line_2 = "";
+                    String input = "";
+                    String one_line = "";
                     //读取pin_cache信息
-                    using (StreamReader sr_2 = new StreamReader(isoStream_2, Encoding.UTF8))
+                    using (StreamReader sr = new StreamReader(isoStream, Encoding.UTF8))
                     {
-                        read_content = sr_2.ReadToEnd();//读取所有内容到缓存
+                        read_content = sr.ReadToEnd();//读取所有内容到缓存
                         if (read_content != null && read_content != "")//如果读取不为空
                         {
                             try
                             {
-                                sr_2.BaseStream.Seek(0, System.IO.SeekOrigin.Begin);
+                                sr.BaseStream.Seek(0, System.IO.SeekOrigin.Begin);
                                 do
                                 {
-                                    one_line_2 = sr_2.ReadLine().ToLower();
-                                    input_2 = read_secret(one_line_2, "8");
-                                    if (input_2.Contains("pin_cache="))
+                                    one_line = sr.ReadLine().ToLower();
+                                    input = read_secret(one_line, "8");
+                                    if (input.Contains("pin_cache="))
                                     {
-                                        pin = input_2.Trim().Split('=')[1].Replace("-", "");
-                                        read_content = read_content.Replace(one_line_2, input_2);
+                                        pin = input.Trim().Split('=')[1].Replace("-", "");
+                                        read_content = read_content.Replace(one_line, input);
                                         break;
                                     }
-                                } while (input_2 != null && pin == "");
+                                } while (input != null && pin == "");
                             }
                             catch (System.InvalidCastException real_excep)
                             {
                                 MessageBox.Show("无法识别缓存文件！\n" + real_excep.ToString());
                             }
-                            sr_2.Close();
+                            sr.Close();
                         }
                     }
                     //得到真实的密码结束
@@ -111,8 +111,7 @@ namespace password_wp
         //点击生成，运行密码计算
         private void pw_cal_button_Click(object sender, RoutedEventArgs e)
         {
-            Password_cal pw_real = new Password_cal();//调用Password_cal
-            Password_cal_Im im = pw_real;//调用Password_cal_Im
+            Password_cal_Im im = new Password_cal();//调用Password_cal
             string pw_length = length_item(pw_length_list.SelectedIndex.ToString());//得到长度名
 
             //选择预设和生成密码开始
@@ -177,7 +176,7 @@ namespace password_wp
                 object pin_get_input;
                 PhoneApplicationService.Current.State.TryGetValue("pin_get_old", out pin_get_input);
                 //接收pin值并赋给全局变量开始
-                string change_password;
+                string reset_sign;
                 if (get_input != null)
                 {
                     pin_get = Convert.ToString(get_input).Split('&')[0].Trim().ToLower();
@@ -185,8 +184,8 @@ namespace password_wp
                     {
                         return;
                     }
-                    change_password = Convert.ToString(get_input).Split('&')[1].Trim().ToLower();
-                    if (change_password == "1")
+                    reset_sign = Convert.ToString(get_input).Split('&')[1].Trim().ToLower();
+                    if (reset_sign == "1")
                     {
                         read_content = "";
                         first_run = true;
@@ -340,9 +339,9 @@ namespace password_wp
                 default_name_pass = "user_id=" + "\r\nuser_password=";
             }
             //检测是否设置有密码not null
-            foreach (url_list_collect url_list_abc in url_list_back)
+            foreach (url_list_collect url_each in url_list_back)
             {
-                String url_name_userid_length_password = url_list_abc.url_name + "&" + url_list_abc.length + "&" + url_list_abc.url_id_user + "&" + url_list_abc.url_pw_user;
+                String url_name_userid_length_password = url_each.url_name + "&" + url_each.length + "&" + url_each.url_id_user + "&" + url_each.url_pw_user;
                 default_name_pass = default_name_pass + "\r\nurl=" + url_name_userid_length_password.Trim().ToLower();
             }
             //检测是否设置有密码not null结束
@@ -441,15 +440,15 @@ namespace password_wp
         private void bindlist(List<url_list_collect> bl)
         {
             //得到列表开始
-            ObservableCollection<url_list_collect> url_list_abc = new ObservableCollection<url_list_collect>();
+            ObservableCollection<url_list_collect> url_list_bind = new ObservableCollection<url_list_collect>();
             foreach (url_list_collect url_each in bl)
             {
-                url_list_abc.Add(url_each);
+                url_list_bind.Add(url_each);
             }
             //得到列表结束
             //最终绑定开始
-            url_list.ItemsSource = from t in url_list_abc//创建匿名类型进行列表排序：t名称可自定义
-                                   orderby Chinese_firstchar.GetCharSpellCode(t.url_name.ToString())//对所有t进行url_name提取并使用 判定阿拉伯数字的类方法进行转换
+            url_list.ItemsSource = from t in url_list_bind//创建匿名类型进行列表排序：t名称可自定义
+                                   orderby Chinese_firstchar.GetCharSpellCode(t.url_name)//对所有t进行url_name提取并使用 判定阿拉伯数字的类方法进行转换
                                    select t;//按照orderby判定的值排序
             //最终绑定结束
         }
@@ -520,7 +519,7 @@ namespace password_wp
             //计算里面的值开始
             foreach (url_list_collect url_tar in url_list_back)
             {
-                if (url_tar.url_name == ht.Title.ToString())
+                if (url_tar.url_name == ht.Title)
                 {
                     select_item = url_tar;//记录被点击的list
                 }
@@ -553,8 +552,7 @@ namespace password_wp
             {
                 //计算密码开始
                 string cal_pin = "";
-                Password_cal pw_cal_creat = new Password_cal();
-                Password_cal_Im im = pw_cal_creat;
+                Password_cal_Im im = new Password_cal();
                 
                 if (model.Trim() == "6" || model.Trim() == "8" || model.Trim() == "16" || model.Trim() == "6位纯数字" || model.Trim() == "6s")//因为使用全局变量,内部要传字符串进行处理
                 {
@@ -625,9 +623,9 @@ namespace password_wp
                 String change_get_output = Convert.ToString(change_get_input);
                 if (change_get_output == transfer) return;
                 url_list_collect url_update = new url_list_collect();
-                foreach (url_list_collect url_se_ary in url_list_back)//逐个核对看看有没有相同的网站
+                foreach (url_list_collect url_check in url_list_back)//逐个核对看看有没有相同的网站
                 {
-                    if (url_se_ary.url_name == change_get_output.Split('&')[0].Trim().ToLower() && url_se_ary != select_item)//名称相同且不是当前选择值
+                    if (url_check.url_name == change_get_output.Split('&')[0].Trim().ToLower() && url_check != select_item)//名称相同且不是当前选择值
                     {
                         MessageBox.Show("已经存在此网站！", "保存不成功", MessageBoxButton.OK);
                         PhoneApplicationService.Current.State["change_back"] = "";
@@ -657,8 +655,7 @@ namespace password_wp
         private void MenuItem_Click(object sender, RoutedEventArgs e)
         {
             //得到文件开始
-            url_list_collect file_del = new url_list_collect();
-            file_del = url_list.SelectedItem as url_list_collect;//查找被点击的并获取
+            url_list_collect file_del = url_list.SelectedItem as url_list_collect;//查找被点击的并获取
             
             url_list_back.Remove(file_del);//移除url_list_back列表中的元素（已删除点击的）
             //重绑定开始
@@ -677,7 +674,7 @@ namespace password_wp
             url_list_collect url_tar = new url_list_collect();
             foreach (url_list_collect url in url_list_back)
             {
-                if (url.url_name == tb.Text.ToString())
+                if (url.url_name == tb.Text)
                 {
                     url_tar = url;//记录被点击的list
                 }
@@ -702,7 +699,7 @@ namespace password_wp
                     return "6s";
                 case "4"://如果选择了元素4
                     string pw_length = "8";//判定用户输入的值
-                    string pw_length_l = pw_length_custom.Text.Trim().ToString();//最终送去计算的密码长度，即使遇到缺陷也设有备份
+                    string pw_length_l = pw_length_custom.Text.Trim();//最终送去计算的密码长度，即使遇到缺陷也设有备份
                     try
                     {
                         if (Convert.ToInt16(pw_length_l) > 0)
@@ -846,19 +843,19 @@ namespace password_wp
         //防止输入和解析冲突的字母
         private void limited_TextChanged(object sender, TextChangedEventArgs e)
         {
-            TextBox iphone = sender as TextBox;
-            if (iphone.Text.Contains("&") || iphone.Text.Contains("·"))
+            TextBox t = sender as TextBox;
+            if (t.Text.Contains("&") || t.Text.Contains("·"))
             {
-                iphone.Text = iphone.Text.Replace("&", "").Replace("·", "");
+                t.Text = t.Text.Replace("&", "").Replace("·", "");
             }
         }
         //防止输入和解析冲突的字母
         private void pw_gui_PasswordChanged(object sender, RoutedEventArgs e)
         {
-            PasswordBox iphone = sender as PasswordBox;
-            if (iphone.Password.Contains("&") || iphone.Password.Contains("·"))
+            PasswordBox t = sender as PasswordBox;
+            if (t.Password.Contains("&") || t.Password.Contains("·"))
             {
-                iphone.Password = iphone.Password.Replace("&", "").Replace("·", "");
+                t.Password = t.Password.Replace("&", "").Replace("·", "");
             }
         }
         //文件加密函数

@@ -55,11 +55,11 @@ namespace password_wp
                 //输入的解锁与软件存储的是否相同
                 byte[] byte_pin = Encoding.UTF8.GetBytes(pin_box_gui.Text.Trim().ToLower());
                 byte[] hash = MD5Core.GetHash(byte_pin);
-                string type = BitConverter.ToString(hash).Replace("-", "").Trim().ToLower();
-                if (pin_read == type)
+                string pin_hash = BitConverter.ToString(hash).Replace("-", "").Trim().ToLower();
+                if (pin_read == pin_hash)
                 {
                      //将输入的解锁码和重置状态传到主窗口
-                     pin_get = pin_box_gui.Text.Trim().ToLower().ToString();
+                     pin_get = pin_box_gui.Text.Trim().ToLower();
                      PhoneApplicationService.Current.State["pin_get"] = pin_get + "&" + reset_sign;
                      PopupManager.CloseMeAsPopup(this);
                 }
@@ -127,12 +127,11 @@ namespace password_wp
             }
             byte[] byte_pin = Encoding.UTF8.GetBytes(pin_box_gui.Text.Trim().ToLower());
             byte[] hash = MD5Core.GetHash(byte_pin);
-            string type = BitConverter.ToString(hash).Replace("-", "").Trim().ToLower();
-            if (pin_read == type)
+            string pin_hash = BitConverter.ToString(hash).Replace("-", "").Trim().ToLower();
+            if (pin_read == pin_hash)
             {
                 //保存旧解锁码，并进入设置新解锁码的状态
-                string pin_set = pin_box_gui.Text.Trim().ToLower().ToString();
-                PhoneApplicationService.Current.State["pin_get_old"] = pin_set;
+                PhoneApplicationService.Current.State["pin_get_old"] = pin_box_gui.Text.Trim().ToLower();
                 
                 check_name.Text = "请设置软件的解锁码:";
                 pin_box_gui.Text = "";
