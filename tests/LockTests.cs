@@ -2,7 +2,7 @@ using Xunit;
 
 namespace password_wp.Tests
 {
-    // Jobs 1-5: start, and the lock popup (check_in) over MainPage.
+    // Start, and the lock popup (check_in) over MainPage.
     public class LockTests : PhoneTest
     {
         [Fact]

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace password_wp.Tests
 {
-    // The rules the jobs rest on: MD5Core, Password_cal's shapes and the pinyin initials.
+    // The rules under the app: MD5Core, Password_cal's shapes and the pinyin initials.
     public class RuleTests
     {
         [Theory]

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace password_wp.Tests
 {
-    // Jobs 14-15: saving on Back with the live tile, reloading on start, and the lifecycle.
+    // Saving on Back with the live tile, reloading on start, and the lifecycle.
     public class SaveTests : PhoneTest
     {
         [Fact]

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace password_wp.Tests
 {
-    // Jobs 6-13: default account, generator, site list, viewer/editor (Get_View) and search.
+    // Default account, generator, site list, viewer/editor (Get_View) and search.
     public class SiteTests : PhoneTest
     {
         static string Cal(string id, string name, string password, string custom)

@@ -1,5 +1,5 @@
 // Stand-in for the phone's Silverlight runtime (System.Windows): the members the app calls, headless.
-// Nothing renders; Parent links, focus, Loaded and the events that the jobs rest on behave as on the phone.
+// Nothing renders; Parent links, focus, Loaded and the events that the app uses behave as on the phone.
 using System;
 using System.Collections;
 using System.Collections.Generic;
